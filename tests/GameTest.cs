@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using I2.Loc;
+using UnityEngine;
+
+/// <summary>
+/// Each test starts from a clean engine, clean statics and empty PlayerPrefs. Game tests build the
+/// host example's scene and run it through its host; the share server stand-in runs for the whole
+/// test run, since share_control's threads need it answering.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected static readonly ShareServer.StandIn server;
+    protected Scene scene;
+    protected Host host;
+
+    static GameTest()
+    {
+        int port = FreePort();
+        server = new ShareServer.StandIn(port);
+        server.Start();
+        Environment.SetEnvironmentVariable("SHARE_SERVER_URL", "http://127.0.0.1:" + port);
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    }
+
+    protected GameTest()
+    {
+        EngineLoop.Reset();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
+        ResetStatics();
+        UnityEngine.Random.InitState(7);
+        AudioSource.Played.Clear();
+        AndroidJavaObject.Calls.Clear();
+    }
+
+    protected static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>Runs frames until the condition holds, giving the game's threads time to answer.</summary>
+    protected void FramesUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 300 && !condition(); i++)
+        {
+            System.Threading.Thread.Sleep(10);
+            host.Frames(3);
+        }
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+    }
+
+    static void ResetStatics()
+    {
+        SetStatic(typeof(singletone), "instance", null);
+        foreach (string f in new[] { "_result", "_redeemOnOffResult", "_redeemResult" }) SetStatic(typeof(share_control), f, null);
+        ROPopoutController.pendingPopouts.Clear();
+        ROPopoutController.isShowingPopout = false;
+        ROPopoutController.popout1 = ROPopoutController.popout2 = ROPopoutController.popoutMessage = null;
+        AdsManager.blockids = null;
+        LocalizationManager.CurrentLanguage = "Chinese (Simplified)";
+        Application.systemLanguage = SystemLanguage.English;
+    }
+
+    protected static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, value);
+    }
+
+    /// <summary>Builds the scene and runs Start and the world's load.</summary>
+    protected void StartGame()
+    {
+        scene = SceneBuilder.Build();
+        host = new Host(scene);
+        host.Frames(2);
+    }
+
+    /// <summary>Quits, clears everything but what was saved, and starts again.</summary>
+    protected void Restart(Action whileStopped = null)
+    {
+        Application.Quit();
+        EngineLoop.Reset();
+        whileStopped?.Invoke();
+        ResetStatics();
+        StartGame();
+    }
+
+    protected world_stats world => scene.game._world;
+    protected GameScript game => scene.game;
+
+    /// <summary>Puts the player at x and the attack hit box on target, then runs one hit.</summary>
+    protected void HitAt(Component target)
+    {
+        scene.playerObject.transform.position = target.transform.position - new Vector3(1.2f, 0, 0);
+        host.Press("btn_action");
+        host.Release("btn_action");
+        host.Frames(8);
+    }
+
+    protected void Walk(float axis, int frames)
+    {
+        host.Axis(axis);
+        host.Frames(frames);
+        host.Axis(0);
+        host.Frames(20);
+    }
+}
