@@ -540,7 +540,7 @@ public static class SceneBuilder
     }
 
     // A popout window prefab: canvas, black layer, window with title, message and three buttons.
-    static void RegisterPopout(string path)
+    public static void RegisterPopout(string path)
     {
         var go = new GameObject(path.Substring(path.IndexOf('/') + 1));
         go.SetActive(false);

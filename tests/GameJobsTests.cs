@@ -73,6 +73,8 @@ public class GameJobsTests : GameTest
         Assert.False(world.ui_arr[17].activeSelf);
         Assert.Equal(1, world.playerGPS);
         Assert.True(world.minimee_arr[1].activeSelf);
+        host.Frames(1);
+        Assert.Equal(0, game._player.spot_stats);
 
         game._player.move_spot(77);
         Assert.Contains(AndroidJavaObject.Calls, c => c.method == "showInterstialAd");

@@ -70,6 +70,8 @@ public abstract class GameTest : IDisposable
         AdsManager.blockids = null;
         LocalizationManager.CurrentLanguage = "Chinese (Simplified)";
         Application.systemLanguage = SystemLanguage.English;
+        Screen.width = 1080;
+        Screen.height = 1920;
     }
 
     protected static void SetStatic(Type type, string field, object value)
