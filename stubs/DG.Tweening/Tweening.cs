@@ -9,7 +9,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        OutQuad,
         InBack,
         OutBack
     }
@@ -24,7 +23,8 @@ namespace DG.Tweening
         internal UnityEngine.Object target;
         internal float duration;
         internal float elapsed;
-        internal Ease ease = Ease.OutQuad;
+        // null: the plain default easing (out-quad)
+        internal Ease? ease;
         internal bool unscaled;
         // Sets the value at eased progress p (0 = start value, 1 = end value; back easing goes past both).
         internal Action<float> apply;

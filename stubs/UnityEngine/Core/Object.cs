@@ -63,8 +63,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
 
         // Goes at the end of the frame, or once t seconds of scaled time have passed.
