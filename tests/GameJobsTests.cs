@@ -340,19 +340,16 @@ public class GameJobsTests : GameTest
     [Fact]
     public void The_server_switches_turn_the_share_and_redeem_buttons()
     {
-        StartGame();
-        FramesUntil(() => scene.shareControl.redeemBtn.activeSelf);
-        Assert.True(scene.shareControl._androidGameProgressButton.activeSelf);
-
         int port = FreePort();
         using var off = new ShareServer.StandIn(port, true, false);
         off.Start();
         SetStatic(typeof(share_control), "TestServer", "http://127.0.0.1:" + port + "/studio/app/cross");
         try
         {
-            Restart();
+            StartGame();
             scene.shareControl.redeemBtn.SetActive(true);
-            FramesUntil(() => !scene.shareControl.redeemBtn.activeSelf);
+            scene.shareControl._androidGameProgressButton.SetActive(true);
+            FramesUntil(ShareAnswered);
             host.Frames(40);
             Assert.False(scene.shareControl.redeemBtn.activeSelf);
             Assert.False(scene.shareControl._androidGameProgressButton.activeSelf);
@@ -361,6 +358,12 @@ public class GameJobsTests : GameTest
         {
             SetStatic(typeof(share_control), "TestServer", Environment.GetEnvironmentVariable("SHARE_SERVER_URL") + "/studio/app/cross");
         }
+
+        Restart();
+        FramesUntil(ShareAnswered);
+        host.Frames(40);
+        Assert.True(scene.shareControl.redeemBtn.activeSelf);
+        Assert.True(scene.shareControl._androidGameProgressButton.activeSelf);
     }
 
     [Fact]

@@ -57,7 +57,19 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        // let share_control's threads answer, so no late answer lands in the next test
+        for (int i = 0; scene != null && i < 300 && !ShareAnswered(); i++) System.Threading.Thread.Sleep(10);
         EngineLoop.Reset();
+    }
+
+    protected static bool ShareAnswered()
+    {
+        return GetStatic(typeof(share_control), "_result") != null && GetStatic(typeof(share_control), "_redeemOnOffResult") != null;
+    }
+
+    static object GetStatic(Type type, string field)
+    {
+        return type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
     }
 
     static void ResetStatics()
