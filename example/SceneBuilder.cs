@@ -120,7 +120,7 @@ public static class SceneBuilder
     }
 
     // What the engine's serializer does for private [SerializeField] fields.
-    static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
             .SetValue(target, value);

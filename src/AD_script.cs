@@ -26,24 +26,23 @@ public class AD_script : MonoBehaviour
     // rewarded ad played to the end
     public void NewHandleShowResult()
     {
-        AdsManager.OnCallBack temp = reward_callback;
-        reward_callback = null;
-        cancel_callback = null;
-        if (temp != null)
-        {
-            temp();
-        }
+        run_once(reward_callback);
     }
 
     // rewarded ad failed or was skipped
     public void NewShowAdFailed()
     {
-        AdsManager.OnCallBack temp = cancel_callback;
+        run_once(cancel_callback);
+    }
+
+    // each kept callback runs at most once: both are dropped when either answer comes
+    void run_once(AdsManager.OnCallBack callback)
+    {
         reward_callback = null;
         cancel_callback = null;
-        if (temp != null)
+        if (callback != null)
         {
-            temp();
+            callback();
         }
     }
 

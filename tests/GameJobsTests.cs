@@ -423,7 +423,7 @@ public class GameJobsTests : GameTest
 
         GameObject go = scene.language.gameObject;
         var toggle = go.AddComponent<LacationTest>();
-        typeof(LacationTest).GetField("m_setImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(toggle, scene.languageImages);
+        SceneBuilder.Set(toggle, "m_setImage", scene.languageImages);
         host.Frames(1);
         Assert.Equal("Chinese (Simplified)", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.Equal("兑换", I2.Loc.ScriptLocalization.Get("Redeem"));
