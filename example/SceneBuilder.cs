@@ -302,7 +302,8 @@ public static class SceneBuilder
         GameObject broken = Obj("effect_broken", m.transform, 0, false);
         broken.AddComponent<destroy_object>();
         GameObject coin = Obj("field_coin_00", m.transform, 0, false, "coin");
-        coin.AddComponent<Rigidbody2D>();
+        // a light coin: its launch makes a short hop that lands within reach
+        coin.AddComponent<Rigidbody2D>().mass = 0.2f;
         Collider(coin, 0.2f, false);
         coin.AddComponent<Animator>();
         coin.AddComponent<effect_field_coin_script>();
@@ -424,7 +425,13 @@ public static class SceneBuilder
 
     static void BuildField(Scene s, Transform r)
     {
+        // the ground: its top is where the player stands (y 0); the field's triggers sit just above
+        // it, so none touches it
+        GameObject ground = Obj("ground", r);
+        ground.transform.localPosition = new Vector3(0, -1, 0);
+        ground.AddComponent<BoxCollider2D>().size = new Vector2(2000, 1);
         Transform f = Obj("field", r).transform;
+        f.localPosition = new Vector3(0, 0.1f, 0);
 
         s.npc = Obj("01_buyer_h2", f, -4, true, "npc");
         Collider(s.npc, 0.5f, true);

@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine's 2D physics, kept plain: bodies move by velocity (no gravity, no contact
-// solving), and colliders whose world bounds start or stop overlapping get the trigger / collision messages.
+// Stand-in for the Unity engine's 2D physics, kept plain: bodies move by velocity under gravity, a body's
+// non-trigger collider that comes down onto a static one (a non-trigger collider with no Rigidbody2D) rests
+// on its top (no other contact solving), and colliders whose world bounds start or stop overlapping get the
+// trigger / collision messages.
 using System;
 using System.Collections.Generic;
 
@@ -22,10 +24,14 @@ namespace UnityEngine
         // Inspector linear drag: what stops a walker once nothing pushes it.
         public float drag { get; set; }
 
-        // Mass is 1, so a force changes the velocity by itself.
+        public float mass { get; set; } = 1f;
+
+        public float gravityScale { get; set; } = 1f;
+
+        // The engine's default force mode: the force acts for one physics step, over the mass.
         public void AddForce(Vector2 force)
         {
-            velocity = new Vector2(velocity.x + force.x, velocity.y + force.y);
+            velocity = velocity + force * (Physics2D.StepTime / mass);
         }
     }
 
@@ -41,22 +47,34 @@ namespace UnityEngine
             get
             {
                 Vector3 p = transform.position;
-                float e = Extent();
-                return new Bounds(new Vector3(p.x + offset.x, p.y + offset.y, p.z), new Vector3(2f * e, 2f * e, 0f));
+                Vector2 size = Size();
+                return new Bounds(new Vector3(p.x + offset.x, p.y + offset.y, p.z), new Vector3(size.x, size.y, 0f));
             }
         }
 
-        internal virtual float Extent() => 0f;
+        internal virtual Vector2 Size() => new Vector2(0f, 0f);
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = new Vector2(1f, 1f);
+
+        internal override Vector2 Size()
+        {
+            Vector3 s = transform.LossyScale();
+            return new Vector2(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y));
+        }
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
 
-        internal override float Extent()
+        internal override Vector2 Size()
         {
             Vector3 s = transform.LossyScale();
-            return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+            float d = 2f * radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+            return new Vector2(d, d);
         }
     }
 
@@ -76,6 +94,14 @@ namespace UnityEngine
             internal bool trigger;
         }
 
+        // the engine's fixed physics step, over which a force acts
+        internal const float StepTime = 0.02f;
+
+        // how far below a top a resting body's bottom may already be, for float rounding
+        const float RestSlack = 1e-3f;
+
+        static readonly Vector2 gravity = new Vector2(0f, -9.81f);
+
         internal static readonly Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
 
         static bool Live(Collider2D c) => !c.destroyed && c.isEnabled && c.gameObject.activeInHierarchy;
@@ -83,6 +109,7 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider2D> colliders = new List<Collider2D>();
+            List<Rigidbody2D> bodies = new List<Rigidbody2D>();
             foreach (GameObject go in EngineLoop.objects.ToArray())
             {
                 if (!go.activeInHierarchy)
@@ -93,17 +120,42 @@ namespace UnityEngine
                 {
                     if (c is Rigidbody2D rb)
                     {
-                        if ((rb.constraints & RigidbodyConstraints2D.FreezePosition) == RigidbodyConstraints2D.FreezePosition)
-                        {
-                            rb.velocity = new Vector2(0f, 0f);
-                        }
-                        rb.velocity = rb.velocity * (1f / (1f + rb.drag * Time.deltaTime));
-                        Vector3 p = go.transform.position;
-                        go.transform.position = new Vector3(p.x + rb.velocity.x * Time.deltaTime, p.y + rb.velocity.y * Time.deltaTime, p.z);
+                        bodies.Add(rb);
                     }
                     else if (c is Collider2D col && col.isEnabled)
                     {
                         colliders.Add(col);
+                    }
+                }
+            }
+
+            List<Collider2D> ground = colliders.FindAll(c => !c.isTrigger && c.gameObject.GetComponent<Rigidbody2D>() == null);
+            foreach (Rigidbody2D rb in bodies)
+            {
+                GameObject go = rb.gameObject;
+                if ((rb.constraints & RigidbodyConstraints2D.FreezePosition) == RigidbodyConstraints2D.FreezePosition)
+                {
+                    rb.velocity = new Vector2(0f, 0f);
+                    continue;
+                }
+                rb.velocity = (rb.velocity + gravity * (rb.gravityScale * Time.deltaTime)) * (1f / (1f + rb.drag * Time.deltaTime));
+                List<Collider2D> own = colliders.FindAll(c => ReferenceEquals(c.gameObject, go) && !c.isTrigger);
+                List<float> bottoms = own.ConvertAll(c => c.bounds.min.y);
+                Vector3 p = go.transform.position;
+                go.transform.position = new Vector3(p.x + rb.velocity.x * Time.deltaTime, p.y + rb.velocity.y * Time.deltaTime, p.z);
+                for (int i = 0; i < own.Count && rb.velocity.y <= 0f; i++)
+                {
+                    foreach (Collider2D g in ground)
+                    {
+                        Bounds a = own[i].bounds, b = g.bounds;
+                        // comes down onto the top of the static collider: it rests there
+                        if (bottoms[i] >= b.max.y - RestSlack && a.min.y < b.max.y && a.min.x <= b.max.x && b.min.x <= a.max.x)
+                        {
+                            p = go.transform.position;
+                            go.transform.position = new Vector3(p.x, p.y + b.max.y - a.min.y, p.z);
+                            rb.velocity = new Vector2(rb.velocity.x, 0f);
+                            break;
+                        }
                     }
                 }
             }
