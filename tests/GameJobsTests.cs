@@ -40,16 +40,15 @@ public class GameJobsTests : GameTest
     {
         StartGame();
         Walk(1, 30);
-        float light = scene.playerObject.transform.position.x;
+        float light = PlayerX;
         Assert.True(light > 1.5f);
 
-        scene.playerObject.transform.position = Vector3.zero;
         game._inven_stats.inven_arr[0].stats = 1;
         game._inven_stats.inven_arr[0].item_num = 20;
         world.check_weight();
         Assert.Equal(0.5f, game._player_stats.speed_down);
         Walk(1, 30);
-        Assert.Equal(light / 2, scene.playerObject.transform.position.x, 2);
+        Assert.Equal(light / 2, PlayerX - light, 2);
 
         Walk(-1, 30);
         Assert.True(scene.playerObject.transform.localScale.x < 0);
@@ -59,17 +58,18 @@ public class GameJobsTests : GameTest
     public void The_action_button_opens_an_npc_screen_teleports_on_a_spot_and_attacks_elsewhere()
     {
         StartGame();
-        scene.playerObject.transform.position = scene.npc.transform.position;
-        host.Frames(1);
+        HitAt(scene.crate);
+        Assert.Equal(1, game._quest.quest_arr[0].achievement_ing);
+
+        WalkTo(scene.npc.transform.position.x);
         Assert.Same(world.action_icon[1], world.actionbutton_icon.GetComponent<Image>().sprite);
         host.Press("btn_action");
         Assert.True(world.ui_arr[17].activeSelf);
 
-        scene.playerObject.transform.position = scene.spot.transform.position;
-        host.Frames(1);
+        WalkTo(scene.spot.transform.position.x);
         host.Press("btn_action");
         host.Frames(1);
-        Assert.Equal(game._player.spot_object[1].transform.position, scene.playerObject.transform.position);
+        Assert.Equal(game._player.spot_object[1].transform.position.x, PlayerX, 2);
         Assert.False(world.ui_arr[17].activeSelf);
         Assert.Equal(1, world.playerGPS);
         Assert.True(world.minimee_arr[1].activeSelf);
@@ -82,9 +82,6 @@ public class GameJobsTests : GameTest
         game._player.move_spot(70);
         Assert.Equal(world.systemtext_arr[17], world.systemtext.text);
         Assert.NotEqual(game._player.spot_object[70].transform.position, scene.playerObject.transform.position);
-
-        HitAt(scene.crate);
-        Assert.Equal(1, game._quest.quest_arr[0].achievement_ing);
     }
 
     [Fact]
@@ -96,7 +93,7 @@ public class GameJobsTests : GameTest
         world.check_pocket();
         Assert.True(game._player.canAutoPlay);
 
-        scene.playerObject.transform.position = scene.crate.transform.position - new Vector3(1.2f, 0, 0);
+        WalkTo(scene.crate.transform.position.x - 1.2f);
         host.Press("btn_action");
         host.Release("btn_action");
         host.Frames(30);
@@ -200,21 +197,26 @@ public class GameJobsTests : GameTest
     }
 
     [Fact]
-    public void A_field_coin_pays_two_gold_on_touch_and_goes_back_to_the_pool()
+    public void Field_coins_land_and_pay_two_gold_for_each_one_the_player_walks_into()
     {
         StartGame();
-        GameObject coin = game._objPool.Get("field_coin_00");
-        Assert.True(coin.GetComponent<Rigidbody2D>().velocity.y > 0);
-        scene.playerObject.transform.position = coin.transform.position;
-        host.Frames(1);
-        Assert.Equal(2, world.gold);
-        Assert.True(coin.GetComponent<CircleCollider2D>().isTrigger);
-        host.Frames(1);
-        Assert.Equal(2, world.gold);
+        while (scene.dummy.gameObject.activeSelf) HitAt(scene.dummy);
+        var coins = game._objPool.pools[4].folder.GetComponentsInChildren<effect_field_coin_script>(false).Select(c => c.gameObject).ToArray();
+        Func<int> touched = () => coins.Count(c => c.GetComponent<CircleCollider2D>().isTrigger);
+        host.Frames(30);
+        Assert.All(coins.Where(c => !c.GetComponent<CircleCollider2D>().isTrigger), c => Assert.Equal(-0.5f, c.GetComponent<CircleCollider2D>().bounds.min.y, 3));
+        int before = touched();
+        Assert.Equal(2 * before, world.gold);
 
-        EngineLoop.Step(4.5f);
-        Assert.False(coin.activeSelf);
-        Assert.Contains(coin, game._objPool.pools[4].unusedList);
+        // walk right into the near half of the coins
+        WalkTo(scene.dummy.transform.position.x - 0.7f);
+        Assert.InRange(touched(), before + 1, coins.Length - 1);
+        Assert.Equal(2 * touched(), world.gold);
+        int gold = world.gold;
+
+        host.Frames(120);
+        Assert.All(coins, c => Assert.Contains(c, game._objPool.pools[4].unusedList));
+        Assert.Equal(gold, world.gold);
     }
 
     [Fact]

@@ -112,13 +112,26 @@ public abstract class GameTest : IDisposable
     protected world_stats world => scene.game._world;
     protected GameScript game => scene.game;
 
-    /// <summary>Puts the player at x and the attack hit box on target, then runs one hit.</summary>
+    protected float PlayerX => scene.playerObject.transform.position.x;
+
+    /// <summary>Walks to the side of the target that the player is on, then runs one hit.</summary>
     protected void HitAt(Component target)
     {
-        scene.playerObject.transform.position = target.transform.position - new Vector3(1.2f, 0, 0);
+        float x = target.transform.position.x;
+        if (Math.Abs(Math.Abs(x - PlayerX) - 1.2f) > 0.5f) WalkTo(x < PlayerX ? x + 1.2f : x - 1.2f);
         host.Press("btn_action");
         host.Release("btn_action");
         host.Frames(8);
+    }
+
+    /// <summary>Holds the joystick towards x until the player is near it, then lets go and lets it stop.</summary>
+    protected void WalkTo(float x)
+    {
+        float dir = Math.Sign(x - PlayerX);
+        host.Axis(dir);
+        for (int i = 0; i < 3000 && (x - PlayerX) * dir > 0.3f; i++) host.Frames(1);
+        host.Axis(0);
+        host.Frames(20);
     }
 
     protected void Walk(float axis, int frames)
