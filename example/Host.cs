@@ -4,8 +4,10 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// The engine's host part: runs frames of 1/30 s, delivers pointer events and messages, and does
@@ -132,8 +134,41 @@ public class Host
             $"tutorial stage {singletone.Instance.On_tutorial}",
             "open screens " + string.Join(" ", w.ui_arr.Concat(w.ui_sub_arr).Where(o => o.activeSelf).Select(o => o.name)),
             $"player x {scene.playerObject.transform.position.x:0.##}  system text \"{(w.systemtext.gameObject.activeSelf ? w.systemtext.text : "")}\"",
+            $"language {LocalizationManager.CurrentLanguage}",
         };
         return string.Join(Environment.NewLine, lines);
+    }
+
+    // One line on the named object, shown or hidden: its text and colour, sprite and fill, button.
+    public string Look(string name)
+    {
+        GameObject go = FindInScene(scene.root.transform, name) ?? throw new ArgumentException("no object named " + name);
+        var parts = new List<string> { go.name, go.activeInHierarchy ? "shown" : "hidden" };
+        Text text = go.GetComponent<Text>();
+        if (text != null) parts.Add($"text \"{text.text}\" colour ({text.color.r:0.##},{text.color.g:0.##},{text.color.b:0.##})");
+        Image image = go.GetComponent<Image>();
+        if (image != null) parts.Add($"sprite {SpriteName(image.sprite)} fill {image.fillAmount:0.##}");
+        SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
+        if (renderer != null) parts.Add($"sprite {SpriteName(renderer.sprite)}");
+        Button button = go.GetComponent<Button>();
+        if (button != null) parts.Add(button.interactable ? "interactable" : "not interactable");
+        return string.Join("  ", parts);
+    }
+
+    static string SpriteName(Sprite sprite)
+    {
+        return sprite == null ? "none" : sprite.name;
+    }
+
+    static GameObject FindInScene(Transform t, string name)
+    {
+        if (t.gameObject.name == name) return t.gameObject;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            GameObject found = FindInScene(t.GetChild(i), name);
+            if (found != null) return found;
+        }
+        return null;
     }
 
     /// <summary>Runs one typed command; false once the game has quit.</summary>
@@ -150,8 +185,9 @@ public class Host
             case "send": Send(p[1], p[2], p.Length > 3 ? p[3] : null); break;
             case "state": StateExit(p[1]); break;
             case "status": output.WriteLine(Status()); break;
+            case "look": output.WriteLine(Look(p[1])); break;
             case "quit": Application.Quit(); return false;
-            default: output.WriteLine("commands: frames N | axis X | press NAME | release NAME | send NAME METHOD [ARG] | state NAME | status | quit"); break;
+            default: output.WriteLine("commands: frames N | axis X | press NAME | release NAME | send NAME METHOD [ARG] | state NAME | status | look NAME | quit"); break;
         }
         return true;
     }

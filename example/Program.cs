@@ -16,7 +16,7 @@ public static class Program
         }
         var host = new Host(SceneBuilder.Build());
         host.Frames(2);
-        Console.WriteLine("ready; type a command (frames N | axis X | press NAME | release NAME | send NAME METHOD [ARG] | state NAME | status | quit)");
+        Console.WriteLine("ready; type a command (frames N | axis X | press NAME | release NAME | send NAME METHOD [ARG] | state NAME | status | look NAME | quit)");
         string line;
         while ((line = Console.ReadLine()) != null)
         {

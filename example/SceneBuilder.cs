@@ -14,10 +14,11 @@ public class Scene
     public GameScript game;
     public GameObject root, playerObject, attack, actionButton, joystickObject;
     public tuto_object dummy;
-    public object_script crate;
-    public object_mob_script mob;
+    public object_script crate, safe;
+    public object_mob_script mob, fireMob, lastBoss;
     public object_machine[] machines;
-    public GameObject npc, spot;
+    public GameObject npc, spot, spot77;
+    public LogoEnd logo;
     public share_control shareControl;
     public share shareScreen;
     public ZombieWifeExternal purchases;
@@ -30,12 +31,12 @@ public class Scene
 
 public static class SceneBuilder
 {
-    static Sprite blank;
+    static Texture2D blankTexture;
     static AudioClip silence;
 
     public static Scene Build()
     {
-        blank = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
+        blankTexture = new Texture2D(1, 1);
         silence = AudioClip.Create("blank", 1, 1, 44100, false);
         RegisterPopout("Windows/PopoutConfirm");
         RegisterPopout("Windows/PopoutMessage");
@@ -97,10 +98,18 @@ public static class SceneBuilder
         return arr;
     }
 
-    static Sprite[] Sprites(int n)
+    // A blank sprite with its own name, so what shows can be told apart.
+    static Sprite Blank(string name)
+    {
+        Sprite sprite = Sprite.Create(blankTexture, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
+        sprite.name = name;
+        return sprite;
+    }
+
+    static Sprite[] Sprites(string prefix, int n)
     {
         var arr = new Sprite[n];
-        for (int i = 0; i < n; i++) arr[i] = blank;
+        for (int i = 0; i < n; i++) arr[i] = Blank(prefix + "_" + i);
         return arr;
     }
 
@@ -146,15 +155,19 @@ public static class SceneBuilder
         }
         a.object_arr[0] = new all_stats.object_stats { name = "tutorial dummy", grade = 0, exp = 5, max_hp = 30, drop_num = 1, drop_source = new[] { 0, 3 } };
         a.object_arr[1] = new all_stats.object_stats { name = "crate", grade = 1, exp = 4, max_hp = 40, drop_num = 2, drop_source = new[] { 1, 3, 2, 2 } };
+        // the safe takes more than 100 damage before it breaks
+        a.object_arr[39] = new all_stats.object_stats { name = "fallen angel safe", grade = 2, exp = 20, max_hp = 150, drop_num = 1, drop_source = new[] { 3, 3 } };
+        a.object_arr[44] = new all_stats.object_stats { name = "fire mob", grade = 2, exp = 10, max_hp = 40, drop_num = 1, drop_source = new[] { 2, 3 } };
+        a.object_arr[45] = new all_stats.object_stats { name = "last boss", grade = 2, exp = 30, max_hp = 60, drop_num = 1, drop_source = new[] { 3, 3 } };
         a.source_arr = new all_stats.source_stats[4];
         for (int i = 0; i < a.source_arr.Length; i++)
         {
-            a.source_arr[i] = new all_stats.source_stats { grade = i, weight = 1, sprite = blank, sprite_up = blank, sell_price = 10 * (i + 1) };
+            a.source_arr[i] = new all_stats.source_stats { grade = i, weight = 1, sprite = Blank("source_" + i), sprite_up = Blank("source_up_" + i), sell_price = 10 * (i + 1) };
         }
         a.item_arr = new all_stats.item_stats[30];
         for (int i = 0; i < a.item_arr.Length; i++)
         {
-            a.item_arr[i] = new all_stats.item_stats { name = "item " + i, weight = 0, sprite = blank, buy_price = 100, effect = 0 };
+            a.item_arr[i] = new all_stats.item_stats { name = "item " + i, weight = 0, sprite = Blank("item_" + i), buy_price = 100, effect = 0 };
         }
         a.cart_arr = new[]
         {
@@ -163,8 +176,8 @@ public static class SceneBuilder
         };
         a.enermy_arr = new[]
         {
-            new all_stats.enermy { enermy_object = Obj("boss_0", a.transform, 0, false), level = 3, hp = 30, exp = 10, atk = 1, enermy_face = blank, gage_decrement = 0.01f },
-            new all_stats.enermy { enermy_object = Obj("boss_1", a.transform, 0, false), level = 6, hp = 60, exp = 20, atk = 2, enermy_face = blank, gage_decrement = 0.02f },
+            new all_stats.enermy { enermy_object = Obj("boss_0", a.transform, 0, false), level = 3, hp = 30, exp = 10, atk = 1, enermy_face = Blank("enermy_face_0"), gage_decrement = 0.01f },
+            new all_stats.enermy { enermy_object = Obj("boss_1", a.transform, 0, false), level = 6, hp = 60, exp = 20, atk = 2, enermy_face = Blank("enermy_face_1"), gage_decrement = 0.02f },
         };
         a.vaccine_arr = new[] { new all_stats.vaccine { drug = 10, gold = 100 } };
         a.machine_ui_arr = new all_stats.machine_ui[0];
@@ -177,8 +190,8 @@ public static class SceneBuilder
         {
             new all_stats.zombie_group { zombie_group_arr = new[]
             {
-                new all_stats.zombie_stats { open = 1, image = Obj("zombie_image_0", a.transform), name = "zombie 0", sprite = blank },
-                new all_stats.zombie_stats { open = 0, image = Obj("zombie_image_1", a.transform), name = "zombie 1", sprite = blank },
+                new all_stats.zombie_stats { open = 1, image = Obj("zombie_image_0", a.transform), name = "zombie 0", sprite = Blank("zombie_0") },
+                new all_stats.zombie_stats { open = 0, image = Obj("zombie_image_1", a.transform), name = "zombie 1", sprite = Blank("zombie_1") },
             } },
         };
         a.machine_arr = new[]
@@ -247,7 +260,7 @@ public static class SceneBuilder
     static quest_stats BuildQuests(Transform r)
     {
         var q = Add<quest_stats>("quest_stats", r);
-        q.button_arr = Sprites(2);
+        q.button_arr = Sprites("quest_button", 2);
         q.quest_arr = new quest_stats.quest[30];
         for (int i = 0; i < q.quest_arr.Length; i++)
         {
@@ -338,9 +351,9 @@ public static class SceneBuilder
         foreach (var o in w.itemget_object) o.AddComponent<Image>();
         w.autoplayhint = Objs("autoplayhint_", 3, t, false);
         w.itemget_text = Many<Text>("itemget_text_", 5, t);
-        w.num_image = Sprites(10);
-        w.object_hpbar_frame = Sprites(3);
-        w.action_icon = Sprites(3);
+        w.num_image = Sprites("num_image", 10);
+        w.object_hpbar_frame = Sprites("object_hpbar_frame", 3);
+        w.action_icon = Sprites("action_icon", 3);
         w.sound_menu = Clips(2);
         w.sound_effect = Clips(18);
         w.ui_arr = Objs("ui_", 38, t, false);
@@ -395,7 +408,7 @@ public static class SceneBuilder
         pl.frame_talk = Obj("frame_talk", p.transform, 0, false);
         pl.sprite_talk = Obj("sprite_talk", pl.frame_talk.transform);
         pl.sprite_talk.AddComponent<SpriteRenderer>();
-        pl.talk = Sprites(24);
+        pl.talk = Sprites("talk", 24);
 
         // the attack's hit box: the host opens it while the attack animation would
         s.attack = Obj("attack_col", r, 0, false, "attack_col");
@@ -411,7 +424,7 @@ public static class SceneBuilder
         s.actionButton.AddComponent<chr_action>();
         pl.btn_move = new[] { left, right, s.actionButton };
         foreach (var b in pl.btn_move) b.AddComponent<Image>();
-        pl.btn_move_downimg = Sprites(6);
+        pl.btn_move_downimg = Sprites("btn_move_downimg", 6);
         s.joystickObject = Obj("joystick", ui, 200);
         pl.joystick = s.joystickObject.AddComponent<chr_joystick>();
         pl.joystick.radius = 100;
@@ -440,6 +453,13 @@ public static class SceneBuilder
         var icon = s.spot.AddComponent<spot_icon_script>();
         icon.spot_num = 1;
         icon.GPS_target = 1;
+        // spot 77 asks for an interstitial ad, then teleports to the field's far end
+        s.spot77 = Obj("spot_77", f, -12, true, "spot");
+        Collider(s.spot77, 0.5f, true);
+        icon = s.spot77.AddComponent<spot_icon_script>();
+        icon.spot_num = 77;
+        icon.GPS_target = 2;
+        s.game._player.spot_object[77].transform.localPosition = new Vector3(40, 0, 0);
 
         GameObject d = Breakable("tutorial_dummy", f, 4);
         s.dummy = d.AddComponent<tuto_object>();
@@ -450,10 +470,16 @@ public static class SceneBuilder
         s.crate.object_num = 1;
         HpBar(c, out s.crate.hp_bar, out s.crate.hp_frame, out s.crate.hp_grade_frame);
 
-        GameObject m = Breakable("slime", f, 20);
-        s.mob = m.AddComponent<object_mob_script>();
-        s.mob.object_num = 2;
-        HpBar(m, out s.mob.hp_bar, out s.mob.hp_frame, out s.mob.hp_grade_frame);
+        s.mob = Mob("slime", f, 20, 2);
+
+        // the safe (object 39), the fire mob (44, starts fever) and the last boss (45, ends the game)
+        GameObject sf = Breakable("safe", f, 28);
+        s.safe = sf.AddComponent<object_script>();
+        s.safe.object_num = 39;
+        s.safe.safe_num = 1;
+        HpBar(sf, out s.safe.hp_bar, out s.safe.hp_frame, out s.safe.hp_grade_frame);
+        s.fireMob = Mob("fire_mob", f, 32, 44);
+        s.lastBoss = Mob("last_boss", f, 36, 45);
 
         // gold, drug and generator machines
         s.machines = new object_machine[3];
@@ -464,6 +490,15 @@ public static class SceneBuilder
             s.machines[i] = go.AddComponent<object_machine>();
             s.machines[i].machine_num = i;
         }
+    }
+
+    static object_mob_script Mob(string name, Transform parent, float x, int num)
+    {
+        GameObject go = Breakable(name, parent, x);
+        var mob = go.AddComponent<object_mob_script>();
+        mob.object_num = num;
+        HpBar(go, out mob.hp_bar, out mob.hp_frame, out mob.hp_grade_frame);
+        return mob;
     }
 
     static GameObject Breakable(string name, Transform parent, float x)
@@ -517,7 +552,8 @@ public static class SceneBuilder
     {
         s.purchases = Add<ZombieWifeExternal>("PurchasedManager", r);
 
-        s.shareScreen = Add<share>("share", r);
+        // the share screen is world screen 36: hidden until the player opens it
+        s.shareScreen = s.game._world.ui_arr[36].AddComponent<share>();
         s.shareScreen.world_stats = s.game._world;
         s.shareScreen.share_button = Add<Button>("share_button", s.shareScreen.transform);
         s.shareScreen.achievement_text = Add<Text>("achievement_text", s.shareScreen.transform);
@@ -531,7 +567,7 @@ public static class SceneBuilder
 
         GameObject lang = Obj("language", r, 0, false);
         s.languageImages = lang.AddComponent<ImageLacation>();
-        Set(s.languageImages, "fanlist", Sprites(2));
+        Set(s.languageImages, "fanlist", Sprites("fanlist", 2));
         Set(s.languageImages, "fanImagelist", new Sprite[0]);
         Set(s.languageImages, "imageList", Many<Image>("language_image_", 2, lang.transform));
         Set(s.languageImages, "spriteList", new SpriteRenderer[0]);
@@ -540,6 +576,8 @@ public static class SceneBuilder
         Set(s.language, "m_setlanguage", setLanguage);
         Set(s.language, "m_setImage", s.languageImages);
         lang.SetActive(true);
+
+        s.logo = Add<LogoEnd>("logo", r);
 
         s.topUI = Add<ROTopUIController>("top_ui", r);
         s.topUI.rateUI = Obj("rate_ui", s.topUI.transform, 0, false).transform;
