@@ -58,15 +58,22 @@ public class GameJobsTests : GameTest
     public void The_action_button_opens_an_npc_screen_teleports_on_a_spot_and_attacks_elsewhere()
     {
         StartGame();
+        WalkTo(scene.spot77.transform.position.x);
+        Assert.Equal("action_icon_2", world.actionbutton_icon.GetComponent<Image>().sprite.name);
+        host.Press("btn_action");
+        Assert.Contains(AndroidJavaObject.Calls, c => c.method == "showInterstialAd");
+        Assert.Equal(game._player.spot_object[77].transform.position.x, PlayerX, 2);
+
         HitAt(scene.crate);
         Assert.Equal(1, game._quest.quest_arr[0].achievement_ing);
 
         WalkTo(scene.npc.transform.position.x);
-        Assert.Same(world.action_icon[1], world.actionbutton_icon.GetComponent<Image>().sprite);
+        Assert.Equal("action_icon_1", world.actionbutton_icon.GetComponent<Image>().sprite.name);
         host.Press("btn_action");
         Assert.True(world.ui_arr[17].activeSelf);
 
         WalkTo(scene.spot.transform.position.x);
+        Assert.Equal("action_icon_2", world.actionbutton_icon.GetComponent<Image>().sprite.name);
         host.Press("btn_action");
         host.Frames(1);
         Assert.Equal(game._player.spot_object[1].transform.position.x, PlayerX, 2);
@@ -76,8 +83,6 @@ public class GameJobsTests : GameTest
         host.Frames(1);
         Assert.Equal(0, game._player.spot_stats);
 
-        game._player.move_spot(77);
-        Assert.Contains(AndroidJavaObject.Calls, c => c.method == "showInterstialAd");
         world.time_stats = 3;
         game._player.move_spot(70);
         Assert.Equal(world.systemtext_arr[17], world.systemtext.text);
@@ -130,20 +135,16 @@ public class GameJobsTests : GameTest
     public void Killing_the_fire_mob_starts_fever_and_the_last_boss_ends_the_game()
     {
         StartGame();
-        game._all_stats.object_arr[44].max_hp = 5;
-        scene.mob.object_num = 44;
-        HitAt(scene.mob);
+        while (scene.fireMob.gameObject.activeSelf) HitAt(scene.fireMob);
         Assert.True(world.fever_onoff);
         Assert.Equal(1, game._quest.quest_arr[16].achievement_ing);
         host.Frames((int)(world.fever_time * 30) + 2);
         Assert.False(world.fever_onoff);
 
-        scene.mob.gameObject.SetActive(true);
-        game._all_stats.object_arr[45].max_hp = 5;
-        scene.mob.object_num = 45;
-        HitAt(scene.mob);
+        while (scene.lastBoss.gameObject.activeSelf) HitAt(scene.lastBoss);
         Assert.True(world.ui_arr[20].activeSelf);
-        Assert.Equal("1", SecurityPlayerPrefs.GetString("Ending_complete", "0"));
+        Restart();
+        Assert.Equal(1, singletone.Instance.ending_complete);
     }
 
     [Fact]
@@ -372,10 +373,10 @@ public class GameJobsTests : GameTest
     public void The_share_screen_counts_achievements_and_shares_a_screenshot()
     {
         StartGame();
-        game._quest.quest_plus(0, 3);
+        while (scene.dummy.gameObject.activeSelf) HitAt(scene.dummy);
         world.each_achieve[1] = 7;
-        scene.shareScreen.gameObject.SetActive(false);
-        scene.shareScreen.gameObject.SetActive(true);
+        Assert.False(scene.shareScreen.gameObject.activeSelf);
+        host.Send("world", "ui_enter", "36");
         Assert.Equal("解锁成就:1/30", scene.shareScreen.achievement_text.text);
         Assert.Equal("7", scene.shareScreen.vaccine_progress[1].text);
 
@@ -420,7 +421,7 @@ public class GameJobsTests : GameTest
         StartGame();
         Assert.Equal("Chinese (Traditional)", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.Equal("兌換", I2.Loc.ScriptLocalization.Get("Redeem"));
-        Assert.NotNull(scene.languageImages.GetComponentInChildren<Image>().sprite);
+        Assert.Equal("fanlist_0", scene.languageImages.GetComponentInChildren<Image>().sprite.name);
         Assert.True(world.isLangTranditional);
 
         GameObject go = scene.language.gameObject;
@@ -454,17 +455,16 @@ public class GameJobsTests : GameTest
     public void The_logo_end_loads_the_cross_promotion_only_after_the_tutorial()
     {
         StartGame();
-        var logo = new GameObject("logo").AddComponent<LogoEnd>();
         var log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
         try
         {
-            logo.AnimationEnd();
+            host.Send("logo", "AnimationEnd", null);
             host.Frames(10);
             Assert.DoesNotContain("jordan", log.ToString());
             singletone.Instance.first_time = 1;
-            logo.AnimationEnd();
+            host.Send("logo", "AnimationEnd", null);
             host.Frames(10);
             Assert.Contains("jordan:是否确认0", log.ToString());
         }

@@ -86,12 +86,9 @@ public class GameRulesTests : GameTest
     public void The_special_object_pays_dia_or_gold_instead_of_drops()
     {
         StartGame();
-        game._all_stats.object_arr[39].max_hp = 1;
-        scene.crate.object_num = 39;
-        scene.crate.safe_num = 4;
-        HitAt(scene.crate);
+        while (scene.safe.gameObject.activeSelf) HitAt(scene.safe);
         Assert.True(world.ui_arr[29].activeSelf);
-        Assert.Equal(4, world.safe_broke);
+        Assert.Equal(1, world.safe_broke);
         Assert.True(world.dia == 2 || world.gold >= 50);
         Assert.All(game._inven_stats.inven_arr, s => Assert.Equal(0, s.stats));
         Assert.Equal(1, game._quest.quest_arr[23].achievement_ing);
@@ -101,10 +98,9 @@ public class GameRulesTests : GameTest
     public void A_hundred_damage_shows_the_drink_button_once_and_it_is_remembered()
     {
         StartGame();
-        game._all_stats.object_arr[1].max_hp = 1000;
         game._player_stats.player_atk = 60;
-        HitAt(scene.crate);
-        HitAt(scene.crate);
+        HitAt(scene.safe);
+        HitAt(scene.safe);
         Assert.Equal(1, PlayerPrefs.GetInt("showdrink"));
         Assert.False(world.drinkbtn.activeSelf);
         host.Frames(90);
