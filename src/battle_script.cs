@@ -69,6 +69,7 @@ public class battle_script : MonoBehaviour
                     h.script._world.gold += Random.Range(50, 20000);
                     break;
             }
+            h.script._world.check_moneyData();
         }
         else
         {
