@@ -49,9 +49,9 @@ public class share_control : MonoBehaviour {
         string key2 = string.Empty + _result["key2"];
         if (key2 == "ON")
         {
-            _androidGameProgressButton.SetActive(true);
+            _iosGameProgressButton.SetActive(true);
         }else{
-            _androidGameProgressButton.SetActive(false);
+            _iosGameProgressButton.SetActive(false);
         }
 
     }

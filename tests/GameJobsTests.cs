@@ -343,30 +343,29 @@ public class GameJobsTests : GameTest
     [Fact]
     public void The_server_switches_turn_the_share_and_redeem_buttons()
     {
-        int port = FreePort();
-        using var off = new ShareServer.StandIn(port, true, false);
-        off.Start();
-        SetStatic(typeof(share_control), "TestServer", "http://127.0.0.1:" + port + "/studio/app/cross");
-        try
+        // key1 turns the share button; key2 the ios share button and the redeem button
+        foreach (bool key1 in new[] { false, true })
         {
-            StartGame();
-            scene.shareControl.redeemBtn.SetActive(true);
-            scene.shareControl._androidGameProgressButton.SetActive(true);
-            FramesUntil(ShareAnswered);
-            host.Frames(40);
-            Assert.False(scene.shareControl.redeemBtn.activeSelf);
-            Assert.False(scene.shareControl._androidGameProgressButton.activeSelf);
+            int port = FreePort();
+            using var server = new ShareServer.StandIn(port, key1, !key1);
+            server.Start();
+            SetStatic(typeof(share_control), "TestServer", "http://127.0.0.1:" + port + "/studio/app/cross");
+            try
+            {
+                if (key1) Restart(); else StartGame();
+                share_control c = scene.shareControl;
+                c._androidGameProgressButton.SetActive(!key1);
+                c._iosGameProgressButton.SetActive(key1);
+                c.redeemBtn.SetActive(key1);
+                FramesUntil(ShareAnswered);
+                host.Frames(40);
+                Assert.Equal(new[] { key1, !key1, !key1 }, new[] { c._androidGameProgressButton.activeSelf, c._iosGameProgressButton.activeSelf, c.redeemBtn.activeSelf });
+            }
+            finally
+            {
+                SetStatic(typeof(share_control), "TestServer", Environment.GetEnvironmentVariable("SHARE_SERVER_URL") + "/studio/app/cross");
+            }
         }
-        finally
-        {
-            SetStatic(typeof(share_control), "TestServer", Environment.GetEnvironmentVariable("SHARE_SERVER_URL") + "/studio/app/cross");
-        }
-
-        Restart();
-        FramesUntil(ShareAnswered);
-        host.Frames(40);
-        Assert.True(scene.shareControl.redeemBtn.activeSelf);
-        Assert.True(scene.shareControl._androidGameProgressButton.activeSelf);
     }
 
     [Fact]
