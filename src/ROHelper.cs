@@ -98,7 +98,7 @@ public static class ROHelper
         {
             var item = self[originalIndex];
             self.Insert(toIndex, item);
-            self.RemoveAt(originalIndex);
+            self.RemoveAt(toIndex < originalIndex ? originalIndex + 1 : originalIndex);
         }
     }
 

@@ -217,6 +217,8 @@ public class LibraryTests : GameTest
         var shuffled = ROHelper.Shuffle(list);
         Assert.Equal(new[] { 2, 3, 1, 4 }, list);
         Assert.Equal(new[] { 1, 2, 3, 4 }, shuffled.OrderBy(x => x));
+        list.ListPlaceIndexTo(3, 0);
+        Assert.Equal(new[] { 4, 2, 3, 1 }, list);
 
         Assert.Equal("02m05s", ROHelper.ConvertTimeToStrMS(125));
         Assert.Equal("100m00s", ROHelper.ConvertTimeToStrMS(6000));
