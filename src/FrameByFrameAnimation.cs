@@ -28,9 +28,10 @@ public class FrameByFrameAnimation : MonoBehaviour
             indexFrame++;
             if (indexFrame >= sprites.Length)
             {
-                // Reset both after the last sprite so the sequence loops from the start.
+                // Back to the start after the last sprite; the timer goes back one whole loop, so
+                // the last sprite also shows for 1/frame seconds before frame 0 comes again.
                 indexFrame = 0;
-                tempTime = 0;
+                tempTime -= 1f / frame * sprites.Length;
             }
         }
     }

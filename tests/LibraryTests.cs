@@ -178,15 +178,16 @@ public class LibraryTests : GameTest
         var sr = go.AddComponent<SpriteRenderer>();
         var anim = go.AddComponent<FrameByFrameAnimation>();
         var tex = new Texture2D(1, 1);
-        anim.sprites = Enumerable.Range(0, 3).Select(_ => Sprite.Create(tex, new Rect(0, 0, 1, 1), Vector2.zero, 100)).ToArray();
-        anim.frame = 10;
-        var shown = new List<int>();
-        for (int i = 0; i < 10; i++)
+        anim.sprites = Enumerable.Range(0, 4).Select(_ => Sprite.Create(tex, new Rect(0, 0, 1, 1), Vector2.zero, 100)).ToArray();
+        anim.frame = 8;
+        // at 30 fps engine frame i shows sprite i*8/30 mod 4: 1/8 s each, a loop of 15 frames;
+        // frames right on an edge (i*8/30 whole) are skipped, as float rounding may go either way
+        for (int i = 1; i <= 60; i++)
         {
-            EngineLoop.Step(0.06f);
-            shown.Add(Array.IndexOf(anim.sprites, sr.sprite));
+            EngineLoop.Step(1f / 30f);
+            if (i * 8 % 30 != 0)
+                Assert.Equal(i * 8 / 30 % 4, Array.IndexOf(anim.sprites, sr.sprite));
         }
-        Assert.Equal(new[] { 0, 1, 1, 2, 0, 1, 1, 2, 0, 1 }, shown);
     }
 
     [Fact]
