@@ -8,6 +8,7 @@ using UnityEngine.UI;
 public class ScrollRectSnap : MonoBehaviour
 {
     private float[] points;
+    private float[] alphaVelocities;
     private ScrollRect scroll;
     private bool LerpH;
     private float targetH;
@@ -26,6 +27,7 @@ public class ScrollRectSnap : MonoBehaviour
 
         int childrenCount = scroll.content.childCount;
         points = new float[childrenCount];
+        alphaVelocities = new float[childrenCount];
         for (int i = 0; i < childrenCount; i++)
         {
             var t = scroll.content.GetChild(i);
@@ -41,6 +43,7 @@ public class ScrollRectSnap : MonoBehaviour
     {
         int childrenCount = scroll.content.childCount;
         points = new float[childrenCount];
+        alphaVelocities = new float[childrenCount];
         for (int i = 0; i < childrenCount; i++)
         {
             var t = scroll.content.GetChild(i);
@@ -108,12 +111,9 @@ public class ScrollRectSnap : MonoBehaviour
             // Each child needs an Image on itself or below it, otherwise image is null and the
             // color access throws.
             var image = t.GetComponentInChildren<Image>();
-            // refA is reset every frame, so SmoothDamp carries no velocity from one frame to the
-            // next.
-            var refA = 0.3f;
             var alpha = image.color;
             
-            alpha.a = Mathf.Min(1, Mathf.SmoothDamp(alpha.a, tarAlpha, ref refA, 0.3f));
+            alpha.a = Mathf.Min(1, Mathf.SmoothDamp(alpha.a, tarAlpha, ref alphaVelocities[i], 0.3f));
             image.color = alpha;
 
         }
@@ -147,10 +147,9 @@ public class ScrollRectSnap : MonoBehaviour
             }
 
             var image = t.GetComponentInChildren<Image>();
-            var refA = 0.3f;
             var alpha = image.color;
 
-            alpha.a = Mathf.Min(1, Mathf.SmoothDamp(alpha.a, tarAlpha, ref refA, 0.3f));
+            alpha.a = Mathf.Min(1, Mathf.SmoothDamp(alpha.a, tarAlpha, ref alphaVelocities[i], 0.3f));
             image.color = alpha;
 
         }

@@ -169,6 +169,8 @@ public class LibraryTests : GameTest
         Frames(30);
         Assert.Equal(-600f, content.transform.localPosition.x, 2);
         Assert.Equal(2, receiver.got.Last());
+        Frames(30);
+        Assert.Equal(new[] { 0.2f, 0.2f, 1f }, content.GetComponentsInChildren<Image>().Select(im => MathF.Round(im.color.a, 2)));
     }
 
     [Fact]
