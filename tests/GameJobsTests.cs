@@ -282,9 +282,7 @@ public class GameJobsTests : GameTest
         Assert.False(game._battle.battle_onoff);
         Assert.False(world.ui_arr[24].activeSelf);
         Assert.True(world.dia == 1 || world.gold >= 50);
-        int money = world.dia + world.gold;
-        Restart();
-        Assert.Equal(money, world.dia + world.gold);
+        Assert.Equal((Currency.currency(world.gold), Currency.currency(world.dia)), (world.text_gold.text, world.text_dia.text));
     }
 
     [Fact]
