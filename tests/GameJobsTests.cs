@@ -350,11 +350,16 @@ public class GameJobsTests : GameTest
             SetStatic(typeof(share_control), "TestServer", "http://127.0.0.1:" + port + "/studio/app/cross");
             try
             {
-                if (key1) Restart(); else StartGame();
-                share_control c = scene.shareControl;
-                c._androidGameProgressButton.SetActive(!key1);
-                c._iosGameProgressButton.SetActive(key1);
-                c.redeemBtn.SetActive(key1);
+                share_control c = null;
+                // each button starts the other way round, before Start asks the server
+                Action preset = () =>
+                {
+                    c = scene.shareControl;
+                    c._androidGameProgressButton.SetActive(!key1);
+                    c._iosGameProgressButton.SetActive(key1);
+                    c.redeemBtn.SetActive(key1);
+                };
+                if (key1) Restart(null, preset); else StartGame(preset);
                 FramesUntil(ShareAnswered);
                 host.Frames(40);
                 Assert.Equal(new[] { key1, !key1, !key1 }, new[] { c._androidGameProgressButton.activeSelf, c._iosGameProgressButton.activeSelf, c.redeemBtn.activeSelf });

@@ -91,22 +91,23 @@ public abstract class GameTest : IDisposable
         type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, value);
     }
 
-    /// <summary>Builds the scene and runs Start and the world's load.</summary>
-    protected void StartGame()
+    /// <summary>Builds the scene, runs beforeStart, then runs Start and the world's load.</summary>
+    protected void StartGame(Action beforeStart = null)
     {
         scene = SceneBuilder.Build();
         host = new Host(scene);
+        beforeStart?.Invoke();
         host.Frames(2);
     }
 
     /// <summary>Quits, clears everything but what was saved, and starts again.</summary>
-    protected void Restart(Action whileStopped = null)
+    protected void Restart(Action whileStopped = null, Action beforeStart = null)
     {
         Application.Quit();
         EngineLoop.Reset();
         whileStopped?.Invoke();
         ResetStatics();
-        StartGame();
+        StartGame(beforeStart);
     }
 
     protected world_stats world => scene.game._world;
