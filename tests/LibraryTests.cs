@@ -169,6 +169,8 @@ public class LibraryTests : GameTest
         Frames(30);
         Assert.Equal(-600f, content.transform.localPosition.x, 2);
         Assert.Equal(2, receiver.got.Last());
+        Frames(30);
+        Assert.Equal(new[] { 0.2f, 0.2f, 1f }, content.GetComponentsInChildren<Image>().Select(im => MathF.Round(im.color.a, 2)));
     }
 
     [Fact]
@@ -178,15 +180,16 @@ public class LibraryTests : GameTest
         var sr = go.AddComponent<SpriteRenderer>();
         var anim = go.AddComponent<FrameByFrameAnimation>();
         var tex = new Texture2D(1, 1);
-        anim.sprites = Enumerable.Range(0, 3).Select(_ => Sprite.Create(tex, new Rect(0, 0, 1, 1), Vector2.zero, 100)).ToArray();
-        anim.frame = 10;
-        var shown = new List<int>();
-        for (int i = 0; i < 10; i++)
+        anim.sprites = Enumerable.Range(0, 4).Select(_ => Sprite.Create(tex, new Rect(0, 0, 1, 1), Vector2.zero, 100)).ToArray();
+        anim.frame = 8;
+        // at 30 fps engine frame i shows sprite i*8/30 mod 4: 1/8 s each, a loop of 15 frames;
+        // frames right on an edge (i*8/30 whole) are skipped, as float rounding may go either way
+        for (int i = 1; i <= 60; i++)
         {
-            EngineLoop.Step(0.06f);
-            shown.Add(Array.IndexOf(anim.sprites, sr.sprite));
+            EngineLoop.Step(1f / 30f);
+            if (i * 8 % 30 != 0)
+                Assert.Equal(i * 8 / 30 % 4, Array.IndexOf(anim.sprites, sr.sprite));
         }
-        Assert.Equal(new[] { 0, 1, 1, 2, 0, 1, 1, 2, 0, 1 }, shown);
     }
 
     [Fact]
@@ -217,6 +220,8 @@ public class LibraryTests : GameTest
         var shuffled = ROHelper.Shuffle(list);
         Assert.Equal(new[] { 2, 3, 1, 4 }, list);
         Assert.Equal(new[] { 1, 2, 3, 4 }, shuffled.OrderBy(x => x));
+        list.ListPlaceIndexTo(3, 0);
+        Assert.Equal(new[] { 4, 2, 3, 1 }, list);
 
         Assert.Equal("02m05s", ROHelper.ConvertTimeToStrMS(125));
         Assert.Equal("100m00s", ROHelper.ConvertTimeToStrMS(6000));
