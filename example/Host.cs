@@ -142,7 +142,8 @@ public class Host
     // One line on the named object, shown or hidden: its text and colour, sprite and fill, button.
     public string Look(string name)
     {
-        GameObject go = FindInScene(scene.root.transform, name) ?? throw new ArgumentException("no object named " + name);
+        GameObject go = scene.root.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name)?.gameObject
+            ?? throw new ArgumentException("no object named " + name);
         var parts = new List<string> { go.name, go.activeInHierarchy ? "shown" : "hidden" };
         Text text = go.GetComponent<Text>();
         if (text != null) parts.Add($"text \"{text.text}\" colour ({text.color.r:0.##},{text.color.g:0.##},{text.color.b:0.##})");
@@ -158,17 +159,6 @@ public class Host
     static string SpriteName(Sprite sprite)
     {
         return sprite == null ? "none" : sprite.name;
-    }
-
-    static GameObject FindInScene(Transform t, string name)
-    {
-        if (t.gameObject.name == name) return t.gameObject;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            GameObject found = FindInScene(t.GetChild(i), name);
-            if (found != null) return found;
-        }
-        return null;
     }
 
     /// <summary>Runs one typed command; false once the game has quit.</summary>
