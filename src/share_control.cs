@@ -71,49 +71,62 @@ public class share_control : MonoBehaviour {
     }
 
     static void CheckShareOnOff() {
-        HttpClients client = new HttpClients();
-        Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("appName", "monsterwife_share");
-        param.Add("platform", "android");
-        param.Add("language", "chinese");
-        param.Add("channel", "offical");
-        ResultResponse rs = client.OpenPostUrl(TestServer, null, param);
-        string json = rs.GetContent("utf-8").ToString();
-        Dictionary<string, string> messageDict = client.JsonToDict(json);
-        int resultCode = int.Parse(messageDict["resultCode"]);
-        if (resultCode == 0)
-        {
-            _result = messageDict;
+        try {
+            HttpClients client = new HttpClients();
+            Dictionary<string, string> param = new Dictionary<string, string>();
+            param.Add("appName", "monsterwife_share");
+            param.Add("platform", "android");
+            param.Add("language", "chinese");
+            param.Add("channel", "offical");
+            ResultResponse rs = client.OpenPostUrl(TestServer, null, param);
+            string json = rs.GetContent("utf-8").ToString();
+            Dictionary<string, string> messageDict = client.JsonToDict(json);
+            int resultCode = int.Parse(messageDict["resultCode"]);
+            if (resultCode == 0)
+            {
+                _result = messageDict;
+            }
+        } catch (System.Exception) {
+            // No answer (offline or a failed request): the buttons keep their state.
         }
     }
 	
 	static void CheckRedeemOnOff() {
-		HttpClients client = new HttpClients();
-		Dictionary<string, string> param = new Dictionary<string, string>();
-		param.Add("appName", "monsterwife_share");
-		param.Add("language", "chinese");
-		param.Add("platform", "android");
-		param.Add("channel", "offical");
-		ResultResponse rs = client.OpenPostUrl(TestServer, null, param);
-		string json = rs.GetContent("utf-8").ToString();
-		Dictionary<string, string> messageDict = client.JsonToDict(json);
-		int resultCode = int.Parse(messageDict["resultCode"]);
-		if (resultCode == 0)
-		{
-            _redeemOnOffResult = messageDict;
+		try {
+			HttpClients client = new HttpClients();
+			Dictionary<string, string> param = new Dictionary<string, string>();
+			param.Add("appName", "monsterwife_share");
+			param.Add("language", "chinese");
+			param.Add("platform", "android");
+			param.Add("channel", "offical");
+			ResultResponse rs = client.OpenPostUrl(TestServer, null, param);
+			string json = rs.GetContent("utf-8").ToString();
+			Dictionary<string, string> messageDict = client.JsonToDict(json);
+			int resultCode = int.Parse(messageDict["resultCode"]);
+			if (resultCode == 0)
+			{
+				_redeemOnOffResult = messageDict;
+			}
+		} catch (System.Exception) {
+			// No answer: the redeem button keeps its state.
 		}
 	}
 
 	static void CheckRedeemCode(){
-		Debug.Log ("dev:CheckRedeemCode");
-		HttpClients client = new HttpClients();
-		Dictionary<string, string> param = new Dictionary<string, string>();
-		param.Add("appName", "monsterwife");
-		param.Add("redeemCode", _redeemCode);
-        ResultResponse rs = client.OpenPostUrl(VerifyServer, null, param);
-		string json = rs.GetContent("utf-8").ToString();
-		_redeemResult = client.JsonToDict(json);
-		Debug.Log ("dev:CheckRedeemCode "+_redeemResult);
+		try {
+			Debug.Log ("dev:CheckRedeemCode");
+			HttpClients client = new HttpClients();
+			Dictionary<string, string> param = new Dictionary<string, string>();
+			param.Add("appName", "monsterwife");
+			param.Add("redeemCode", _redeemCode);
+			ResultResponse rs = client.OpenPostUrl(VerifyServer, null, param);
+			string json = rs.GetContent("utf-8").ToString();
+			_redeemResult = client.JsonToDict(json);
+			Debug.Log ("dev:CheckRedeemCode "+_redeemResult);
+		} catch (System.Exception) {
+			// No answer (offline or a failed request): the failure text shows.
+			_redeemResult = new Dictionary<string, string> { { "resultCode", "-1" } };
+		}
 	}
 
 	IEnumerator WaitForRedeemVerify(){

@@ -339,6 +339,25 @@ public class GameJobsTests : GameTest
 
         scene.purchases.RedeemCodeCallback("1");
         Assert.Equal(world.systemtext_arr[22], world.systemtext.text);
+
+        // offline: the game goes on and the failure text shows
+        string offline = "http://127.0.0.1:" + FreePort() + "/studio/app/";
+        SetStatic(typeof(share_control), "TestServer", offline + "cross");
+        SetStatic(typeof(share_control), "VerifyServer", offline + "verify");
+        try
+        {
+            Restart();
+            c = scene.shareControl;
+            c.redeemCode = code;
+            c.CheckRedeem();
+            FramesUntil(() => c.redeemHintText.text != "");
+            Assert.Equal(Color.red, c.redeemHintText.color);
+        }
+        finally
+        {
+            SetStatic(typeof(share_control), "TestServer", Environment.GetEnvironmentVariable("SHARE_SERVER_URL") + "/studio/app/cross");
+            SetStatic(typeof(share_control), "VerifyServer", Environment.GetEnvironmentVariable("SHARE_SERVER_URL") + "/studio/app/verify");
+        }
     }
 
     [Fact]
