@@ -36,7 +36,7 @@ public class PersistentSingleton<T> : MonoBehaviour where T : Component
 			_instance = this as T;
 			#pragma warning restore CS0252
 		}
-		else
+		else if( _instance != this )
 		{
 			Destroy( gameObject );
 		}

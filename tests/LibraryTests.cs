@@ -124,6 +124,11 @@ public class LibraryTests : GameTest
         Assert.Empty(loader.loadedPrefabs);
     }
 
+    public class BridgeReader : MonoBehaviour
+    {
+        void Awake() => Assert.NotNull(RONativeBridge.Instance);
+    }
+
     public class IndexReceiver : MonoBehaviour
     {
         public List<int> got = new List<int>();
@@ -300,6 +305,17 @@ public class LibraryTests : GameTest
         var helper = new GameObject("text").AddComponent<ROTextHelper>();
         Assert.Same(helper, ROTextHelper.Instance);
         Assert.Same(helper, Singleton<ROTextHelper>.GetInstance);
+
+        // read by another script before its own Awake, the bridge keeps itself
+        var holder = new GameObject("early");
+        holder.SetActive(false);
+        holder.AddComponent<BridgeReader>();
+        var early = holder.AddComponent<RONativeBridge>();
+        holder.SetActive(true);
+        Frames(1);
+        Assert.Same(early, RONativeBridge.Instance);
+        UnityEngine.Object.Destroy(holder);
+        Frames(1);
 
         RONativeBridge bridge = RONativeBridge.Instance;
         Assert.Equal("", bridge.CallFromUnity("rate", "5"));
