@@ -109,10 +109,10 @@ public static class ROHelper
     public static bool Intersets2D(Bounds a, Bounds b)
     {
         var ar = new Rect();
-        ar.center = a.center;
         ar.size = a.size;
+        ar.center = a.center;
 
-        return ar.Overlaps(new Rect() { center = b.center, size = b.size }, true);
+        return ar.Overlaps(new Rect() { size = b.size, center = b.center }, true);
     }
 
     //Set position axis
@@ -579,7 +579,7 @@ public static class ROHelper
         Component t = tf.GetComponent<T>() as Component;
         if (t != null)
             l.Add(tf.GetComponent<T>());
-        l.AddRange(tf.GetComponentsInChildren<T>(includeInactive));
+        l.AddRange(Array.FindAll(tf.GetComponentsInChildren<T>(includeInactive), c => !ReferenceEquals(c, t)));
 
         return l;
     }

@@ -244,6 +244,7 @@ public class LibraryTests : GameTest
     {
         Assert.True(ROHelper.Intersets2D(new Bounds(Vector3.zero, new Vector3(2, 2, 0)), new Bounds(new Vector3(1.5f, 0, 9), new Vector3(2, 2, 0))));
         Assert.False(ROHelper.Intersets2D(new Bounds(Vector3.zero, new Vector3(2, 2, 0)), new Bounds(new Vector3(3, 0, 0), new Vector3(2, 2, 0))));
+        Assert.True(ROHelper.Intersets2D(new Bounds(Vector3.zero, new Vector3(2, 2, 0)), new Bounds(new Vector3(-1.4f, 0, 0), new Vector3(1, 1, 0))));
         var t = new GameObject("t").transform;
         t.position = new Vector3(10, 0, 0);
         t.localScale = new Vector3(2, 3, 1);
@@ -268,6 +269,9 @@ public class LibraryTests : GameTest
         var panel = Child("panel", canvas);
         panel.transform.localPosition = new Vector3(50, 0, 0);
         var ui = Child("ui", panel).transform;
+        panel.AddComponent<Image>();
+        ui.gameObject.AddComponent<Image>();
+        Assert.Equal(2, ROHelper.GetComponentInSelfAndChildren<Image>(panel.transform, false).Count);
         Assert.Equal(new Vector2(1080, 1920), ROHelper.GetUIRootCanvasSize(ui));
         Assert.Equal(Vector2.zero, ROHelper.GetUIRootCanvasSize(t));
         Assert.Equal(new Vector3(-50, 10, 0), ROHelper.ConvertRootCanvasPositionToLocal(ui, new Vector2(0, 10)));
