@@ -348,13 +348,14 @@ public class quest_stats : MonoBehaviour
             // target.
             quest_sub_arr[a].now = quest_sub_arr[a].max;
             quest_sub_arr[a].text_gage.text = string.Format("{0}/{0}", Currency.currency(quest_sub_arr[a].max));
+            quest_sub_arr[a].gage.fillAmount = 1f;
             quest_sub_arr[a].icon_alarm.SetActive(true);
             check_quest_alarm();
         }
         quest_sub_arr[a].text_level.text = string.Format(quest_sub_arr[a].level.ToString());
-        // Gold example: reward 100, level 3 and reward_per_level 20 show 160. Other types show
-        // reward plus a tenth of level, truncated, so level 25 adds 2.
-        if(quest_sub_arr[a].reward_type.Equals((int)currency.gold))
+        // Gold and drug example: reward 100, level 3 and reward_per_level 20 show 160. Other types
+        // show reward plus a tenth of level, truncated, so level 25 adds 2.
+        if(quest_sub_arr[a].reward_type.Equals((int)currency.gold) || quest_sub_arr[a].reward_type.Equals((int)currency.drug))
         {
             quest_sub_arr[a].text_reward.text = string.Format("{0}", Currency.currency(quest_sub_arr[a].reward + quest_sub_arr[a].level * quest_sub_arr[a].reward_per_level));
         }

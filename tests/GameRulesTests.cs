@@ -187,6 +187,13 @@ public class GameRulesTests : GameTest
         Assert.Equal(5 + 1 + 5, world.dia);
         Assert.Equal(50, sub.level);
         Assert.Equal("0,50", SecurityPlayerPrefs.GetString("Quest_sub_level", ""));
+
+        // a drug reward shows what it pays
+        sub.reward_type = (int)currency.drug;
+        for (int i = 0; i < 3; i++) game._quest.quest_sub_plus(1);
+        string shown = sub.text_reward.text;
+        game._quest.btn_quest_sub_reward(1);
+        Assert.Equal(Currency.currency(world.drug), shown);
     }
 
     [Fact]
