@@ -136,10 +136,10 @@ public class Tutorial_script : MonoBehaviour {
                         h.script._tuto.tutorial_arr[4].otherUseObject.gameObject.SetActive(false);
                     }
 
-                    if (a.Equals(6))
+                    if (a.Equals(6) && singletone.Instance.On_tutorial <= 6)
                     {
-                        // Adds 1000 each time check_tutorial passes this completed stage, not only
-                        // once.
+                        // Adds 1000 once: the first pass over this completed stage moves the
+                        // current stage past 6.
                         h.script._world.gold += 1000;
                         h.script._world.check_moneyData();
                     }
@@ -326,7 +326,7 @@ public class Tutorial_script : MonoBehaviour {
     }
 
     /// <summary>
-    /// Takes one unit from every slot holding the material, not only the first.
+    /// Takes one unit from the first slot holding the material.
     /// </summary>
     void btn_machine_upgrade_sub(int a)
     {
@@ -335,7 +335,7 @@ public class Tutorial_script : MonoBehaviour {
             if (h.script._inven_stats.inven_arr[x].stats.Equals(1) && h.script._inven_stats.inven_arr[x].item.Equals(machine_onoff_arr[a].material_num))
             {
                 h.script._inven_stats.inven_arr[x].item_num -= 1;
-
+                break;
             }
 
         }

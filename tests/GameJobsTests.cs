@@ -148,7 +148,7 @@ public class GameJobsTests : GameTest
     }
 
     [Fact]
-    public void The_tutorial_walks_its_stages_repairs_machines_and_pays_at_stage_three()
+    public void The_tutorial_walks_its_stages_repairs_machines_and_pays_at_stages_three_and_six()
     {
         StartGame();
         Assert.True(scene.dummy.gameObject.activeSelf);
@@ -173,6 +173,12 @@ public class GameJobsTests : GameTest
         Restart();
         Assert.Equal(4, singletone.Instance.On_tutorial);
         Assert.Equal(1, game._tuto.repair_machine[2]);
+
+        for (int i = 4; i < 7; i++) game._tuto.tutorial_arr[i].tuto_completed = 1;
+        game._tuto.check_tutorial();
+        game._tuto.check_tutorial();
+        Assert.Equal(7, singletone.Instance.On_tutorial);
+        Assert.Equal(15000 + 1000, world.gold);
     }
 
     [Fact]
