@@ -16,17 +16,31 @@ public class ImageLacation : MonoBehaviour
     [SerializeField]
     private SpriteRenderer[] spriteList;
 
+    // The sprites imageList held before the first call, put back for other languages.
+    private Sprite[] jianlist;
+
     /// <summary>
-    /// Only "Chinese (Traditional)" swaps sprites. Other languages keep the existing ones. fanlist
-    /// must be at least as long as imageList.
+    /// "Chinese (Traditional)" swaps sprites. Other languages get back the sprites the images had
+    /// before the first call. fanlist must be at least as long as imageList.
     /// </summary>
     public void InitLanguage(string _language)
     {
+        if (jianlist == null)
+        {
+            jianlist = System.Array.ConvertAll(imageList, image => image.sprite);
+        }
         if (_language == "Chinese (Traditional)")
         {
             for (int i = 0; i < imageList.Length; i++)
             {
                 imageList[i].sprite = fanlist[i];
+            }
+        }
+        else
+        {
+            for (int i = 0; i < imageList.Length; i++)
+            {
+                imageList[i].sprite = jianlist[i];
             }
         }
     }

@@ -460,6 +460,7 @@ public class GameJobsTests : GameTest
         host.Frames(1);
         Assert.Equal("Chinese (Simplified)", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.Equal("兑换", I2.Loc.ScriptLocalization.Get("Redeem"));
+        Assert.Null(scene.languageImages.GetComponentInChildren<Image>().sprite);
         toggle.ClickToChangeLanguage();
         Assert.Equal("Chinese (Traditional)", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.Null(I2.Loc.ScriptLocalization.Get("no such term"));
