@@ -70,10 +70,11 @@ public class ROPopoutController : MonoBehaviour {
 
         GameObject popoutObj = Instantiate(objToLoad)  as GameObject;
         ROPopoutController popout = popoutObj.GetComponent<ROPopoutController>();
+        bool wasShowingPopout = ROPopoutController.isShowingPopout;
         popout.Setup(string.Empty, message, ROPopoutController.PopoutWindowAlertType.MessageDismissWithDelay, action);
-        // Clearing the flag after Setup means a message popout never makes later popouts wait for
-        // it.
-        ROPopoutController.isShowingPopout = false;
+        // Restoring the flag after Setup means a message popout never makes later popouts wait for
+        // it, and a popout already on screen still holds them back.
+        ROPopoutController.isShowingPopout = wasShowingPopout;
         return popout;
     }
 

@@ -267,7 +267,7 @@ public class player : MonoBehaviour
         else if (col.gameObject.CompareTag("NPC_talk"))
         {
             frame_talk.SetActive(true);
-            int a = Random.Range(0, 11);
+            int a = Random.Range(0, 12);
             if (h.script._world.isLangTranditional)
                 a += 12;
             talk_com.sprite = talk[a];

@@ -111,6 +111,7 @@ public class share : MonoBehaviour
         mTexture.Apply();
         //Encode
         byte[] bytes = mTexture.EncodeToPNG();
+        Destroy(mTexture);
         System.IO.File.WriteAllBytes(mFileName, bytes);
 
         //AUTO Share
