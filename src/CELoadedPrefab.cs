@@ -47,7 +47,11 @@ public class CELoadedPrefab
 	private int currentUsingIndex;
 	public void CleanAll()
 	{
-		UnityEngine.Object.Destroy(prefab);
+		// A passed-in object ("not_res_" path) belongs to its caller and is kept.
+		if (!path.Contains("not_res"))
+		{
+			UnityEngine.Object.Destroy(prefab);
+		}
 		CleanReuse();
 	}
 	public void CleanReuse()

@@ -78,15 +78,7 @@ public class CELoaderCommonManager : MonoBehaviour {
         {
             if (item.path == path)
             {
-                // As by keyword: a passed-in object is kept and only its copies are cleaned.
-                if (!item.path.Contains("not_res"))
-                {
-                    item.CleanAll();
-                }
-                else
-                {
-                    item.CleanReuse();
-                }
+                item.CleanAll();
                 // The break is required: continuing the foreach after Remove would throw. Only the
                 // first entry with this path is removed.
                 loadedPrefabs.Remove(item);
