@@ -99,9 +99,7 @@ public class AdsManager : MonoBehaviour
 
     public bool IsReadyInterstitialAd()
     {
-        bool isCanPlay = false;
-        isCanPlay = true;
-        return isCanPlay;
+        return true;
     }
 
     public void ShowInterstitialAds()
@@ -117,9 +115,7 @@ public class AdsManager : MonoBehaviour
 
     public bool IsReadyIncentivizeAds(string VideoAdBlockId)
     {
-        bool isCanPlay = false;
-        isCanPlay = true;
-        return isCanPlay;
+        return true;
     }
 
     /// <summary>

@@ -154,11 +154,10 @@ public class CELoaderCommonManager : MonoBehaviour {
         }
         else
         {
-            var loadedObj = ins;
-            if (loadedObj)
+            if (ins)
             {
                 CELoadedPrefab newPrefab = new CELoadedPrefab();
-                newPrefab.prefab = loadedObj;
+                newPrefab.prefab = ins;
                 newPrefab.reuseNum = reuseNum;
                 newPrefab.keyword = registerKeyword;
                 newPrefab.path = "not_res_"+ ins.GetInstanceID();

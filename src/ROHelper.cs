@@ -146,9 +146,7 @@ public static class ROHelper
 
     public static Vector3 GetRatioPositionBetweenPointAPointB(Vector3 pA, Vector3 pB, float ratio)
     {
-        var diff = pB - pA;
-        var finalPosition = pA + diff * ratio;
-        return finalPosition;
+        return pA + (pB - pA) * ratio;
     }
 
     public static void DebugDrawRect(Rect rect, Color c, float t)
@@ -253,11 +251,9 @@ public static class ROHelper
     /// </summary>
     public static Sprite MCreateSprite(Texture2D tex)
     {
-        Texture2D mCardSpriteTexture = tex;
-        Sprite s = Sprite.Create(mCardSpriteTexture,
-            new Rect(0.0F, 0.0F, mCardSpriteTexture.width, mCardSpriteTexture.height),
+        return Sprite.Create(tex,
+            new Rect(0.0F, 0.0F, tex.width, tex.height),
             new Vector2(0.5f, 0.5f), 100.0F);
-        return s;
     }
 
 
@@ -295,11 +291,9 @@ public static class ROHelper
 
     public static Sprite CreateSprite(Texture2D tex)
     {
-        Texture2D mCardSpriteTexture = tex;
-        Sprite s = Sprite.Create(mCardSpriteTexture,
-            new Rect(0.0F, 0.0F, mCardSpriteTexture.width, mCardSpriteTexture.height),
+        return Sprite.Create(tex,
+            new Rect(0.0F, 0.0F, tex.width, tex.height),
             new Vector2(0.5f, 0.5f), 128.0F);
-        return s;
     }
 
     /// <summary>
@@ -340,7 +334,7 @@ public static class ROHelper
     /// </summary>
     public static void PlaceByScreenRatio(RectTransform t)
     {
-        float n = (float)Screen.width / (float)Screen.height;
+        float n = (float)Screen.width / Screen.height;
         float r = 0.56f;
 
         if (n > r)
@@ -358,7 +352,7 @@ public static class ROHelper
     /// </summary>
     public static void ScaleByScreenRatio(Transform t)
     {
-        float n = (float)Screen.width / (float)Screen.height;
+        float n = (float)Screen.width / Screen.height;
         float r = 0.56f;
 
         if (n > r)
@@ -374,7 +368,7 @@ public static class ROHelper
     /// </summary>
     public static Vector3 GetScaleByScreenRatio(Transform t)
     {
-        float n = (float)Screen.width / (float)Screen.height;
+        float n = (float)Screen.width / Screen.height;
         float r = 0.56f;
 
         if (n > r)
@@ -468,9 +462,7 @@ public static class ROHelper
         if (cam == null) ca = Camera.main;
         Vector3 center = ca.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0.5f));
         var size = ca.ViewportToWorldPoint(new Vector3(1, 1, 0)) - ca.ViewportToWorldPoint(new Vector3(0, 0, 0));
-        var res = new Bounds(center, size);
-
-        return res;
+        return new Bounds(center, size);
     }
 
     /// <summary>
@@ -486,8 +478,7 @@ public static class ROHelper
         Vector3 posR = ca.ViewportToWorldPoint(new Vector3(1, 0, zPos - ca.transform.position.z));
         Vector3 posL = ca.ViewportToWorldPoint(new Vector3(0, 1, zPos - ca.transform.position.z));
 
-        var res = new Rect(posL.x, posR.y, posR.x - posL.x, posL.y - posR.y);
-        return res;
+        return new Rect(posL.x, posR.y, posR.x - posL.x, posL.y - posR.y);
     }
 
     /// <summary>
@@ -508,8 +499,7 @@ public static class ROHelper
         Camera ca = cam;
         if (cam == null) ca = Camera.main;
 
-        Vector3 screenPos = ca.ViewportToWorldPoint(new Vector3(pos.x, pos.y, 0.5f));
-        return screenPos;
+        return ca.ViewportToWorldPoint(new Vector3(pos.x, pos.y, 0.5f));
     }
 
     public static void Set2DWorldPositionByCollider2D(Collider2D box, Vector2 pos)
@@ -550,8 +540,7 @@ public static class ROHelper
     {
         DateTime date1 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         int todaySeconds = DateTime.UtcNow.Hour * 60 * 60 + DateTime.UtcNow.Minute * 60 + DateTime.UtcNow.Second;
-        int res = (int)(DateTime.UtcNow - date1).TotalSeconds - todaySeconds;
-        return res;
+        return (int)(DateTime.UtcNow - date1).TotalSeconds - todaySeconds;
     }
 
     /// <summary>
@@ -560,8 +549,8 @@ public static class ROHelper
     /// </summary>
     public static string ConvertTimeToStrMS(int t)
     {
-        int min = (int)(t / 60);
-        int sec = (int)(t % 60);
+        int min = t / 60;
+        int sec = t % 60;
 
         string minStr = min + string.Empty;
         if (minStr.Length == 1)

@@ -26,9 +26,6 @@ public class RONativeBridge : PersistentSingleton<RONativeBridge>
         if (Application.isEditor)
             return string.Empty;
 
-        var res = string.Empty;
-
-        
-        return res;
+        return string.Empty;
     }
 }

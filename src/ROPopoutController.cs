@@ -56,9 +56,8 @@ public class ROPopoutController : MonoBehaviour {
 
     public static ROPopoutController CreatePopoutMessage(string message, Action<ROPopoutController, PopoutWindowAlertActionType> action = null)
     {
-        string file = ROPopoutController.popoutPrefabName;
+        string file = "Windows/PopoutMessage";
         UnityEngine.Object objToLoad = null;
-        file = "Windows/PopoutMessage";
         if (ROPopoutController.popoutMessage == null)
         {
             UnityEngine.MonoBehaviour.print("loading popout file " + file);

@@ -107,8 +107,8 @@ public class battle_script : MonoBehaviour
     void check_battle_stats()
     {
         h.script._battle.battle_hp_text[1].text = enermy_hp_now + "/" + h.script._all_stats.enermy_arr[enermy_num].hp.ToString();
-        // Float casts keep the ratio from integer-dividing to 0.
-        bttale_hp_bar[1].fillAmount = ((float)enermy_hp_now) / (float)h.script._all_stats.enermy_arr[enermy_num].hp;
+        // The float cast keeps the ratio from integer-dividing to 0.
+        bttale_hp_bar[1].fillAmount = (float)enermy_hp_now / h.script._all_stats.enermy_arr[enermy_num].hp;
         h.script._world.check_PlayerhelthData();
     }
 

@@ -17,8 +17,7 @@ public class destroy_gold_effect : MonoBehaviour
             num[i].GetComponent<SpriteRenderer>().sprite = h.script._world.num_image[int.Parse(cNumber[i].ToString())];
 
         }
-        Vector3 workholder = h.script._player.atk_spot.transform.position;
-        gameObject.transform.position = workholder;
+        gameObject.transform.position = h.script._player.atk_spot.transform.position;
 
         // Returned to the pool after 0.97 s. OnDisable cancels the timer so a reused object isn't
         // freed by a stale call.

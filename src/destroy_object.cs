@@ -4,8 +4,7 @@ public class destroy_object : MonoBehaviour
 {
     void OnEnable()
     {
-        Vector3 r = h.script._player.atk_spot.transform.position;
-        gameObject.transform.position = r;
+        gameObject.transform.position = h.script._player.atk_spot.transform.position;
 
         // Freed to the pool after 0.97 s. CancelInvoke in OnDisable keeps a stale timer from
         // freeing the object after reuse.

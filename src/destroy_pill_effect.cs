@@ -14,8 +14,7 @@ public class destroy_pill_effect : MonoBehaviour
         num[0].GetComponent<SpriteRenderer>().sprite = h.script._world.num_image[int.Parse(cNumber[0].ToString())];
         num[1].GetComponent<SpriteRenderer>().sprite = h.script._world.num_image[int.Parse(cNumber[1].ToString())];
 
-        Vector3 workholder = h.script._player.atk_spot.transform.position;
-        gameObject.transform.position = workholder;
+        gameObject.transform.position = h.script._player.atk_spot.transform.position;
 
         // Freed to the pool after 0.97 s. OnDisable cancels the pending call.
         Invoke("Destroy", 0.97f);

@@ -16,10 +16,7 @@ public class effect_field_coin_script : MonoBehaviour
         object_coin_col.isTrigger = false;
         anim_get = gameObject.GetComponent<Animator>();
 
-        Vector3 workholder = h.script._player.atk_spot.transform.position;
-
-
-        gameObject.transform.position = workholder;
+        gameObject.transform.position = h.script._player.atk_spot.transform.position;
 
 
         // Only the second assignment takes effect. It lifts the position freeze left by a pickup

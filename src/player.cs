@@ -437,8 +437,7 @@ public class player : MonoBehaviour
 
     private void move_spot_sub(int a)
     {
-        Vector3 tmp = spot_object[a].transform.position;
-        player_object_one.transform.position = tmp;
+        player_object_one.transform.position = spot_object[a].transform.position;
         h.script._world.playerGPS = h.script._world.playerGPS_target;
 
         h.script._world.sound_play(10);
@@ -446,8 +445,7 @@ public class player : MonoBehaviour
 
     public void atk_active()
     {
-        Vector3 tmp = atk_spot.transform.position;
-        atk_object.transform.position = tmp;
+        atk_object.transform.position = atk_spot.transform.position;
     }
 
     public void check_move_btn()
