@@ -60,11 +60,11 @@ public class battle_script : MonoBehaviour
             switch (Random.Range(0,2))
             {
                 case 0:
-                    h.script._world.effect(6);
+                    h.script._world.effect((int)effects.dia_plus);
                     h.script._world.dia++;
                     break;
                 case 1:
-                    h.script._world.effect(5);
+                    h.script._world.effect((int)effects.gold_plus);
                     // Adds between 50 and 19999 gold.
                     h.script._world.gold += Random.Range(50, 20000);
                     break;

@@ -123,7 +123,7 @@ public class object_mob_script : MonoBehaviour
                 {
                     // Drops are rolled only while carried weight is below the current cart's
                     // limit. Otherwise system text 0 is shown.
-                    h.script._world.effect(3);
+                    h.script._world.effect((int)effects.item_plus);
                     // All result slots are hidden first so leftovers from an earlier kill don't
                     // show. drop_num must stay at 5 or less, the slots item_get handles.
                     for (int j = 0; j < h.script._world.itemget_object.Length; j++)
@@ -270,7 +270,7 @@ public class object_mob_script : MonoBehaviour
                             {
                                 if (j.Equals(h.script._inven_stats.inven_arr.Length - 1))   // 빈칸 못찾을 시 구분 문구
                                 {
-                                    h.script._world.effect_systemtext(1);
+                                    h.script._world.effect_systemtext((int)effect_systems.item_full);
                                 }
                             }
                         }
@@ -299,7 +299,7 @@ public class object_mob_script : MonoBehaviour
                         {
                             if (j.Equals(h.script._inven_stats.inven_arr.Length - 1))   // 빈칸 못찾을 시 구분 문구
                             {
-                                h.script._world.effect_systemtext(1);
+                                h.script._world.effect_systemtext((int)effect_systems.item_full);
                             }
                         }
                     }

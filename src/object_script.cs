@@ -140,23 +140,23 @@ public class object_script : MonoBehaviour
                     {
                         if (h.script._player_stats.itemeffect_masic)
                         {
-                            h.script._world.effect(6);
+                            h.script._world.effect((int)effects.dia_plus);
                             h.script._world.dia += 4;
-                            h.script._world.effect(6);
+                            h.script._world.effect((int)effects.dia_plus);
                         }
                         else
                         {
-                            h.script._world.effect(6);
+                            h.script._world.effect((int)effects.dia_plus);
                             h.script._world.dia += 2;
-                            h.script._world.effect(6);
+                            h.script._world.effect((int)effects.dia_plus);
                         }
                     }
                     else
                     {
-                        h.script._world.effect(5);
+                        h.script._world.effect((int)effects.gold_plus);
                         // The upper bound is exclusive, so this gives 50 to 999999 gold.
                         h.script._world.gold += Random.Range(50, 1000000);
-                        h.script._world.effect(5);
+                        h.script._world.effect((int)effects.gold_plus);
                     }
                     h.script._world.check_moneyData();
                 }
@@ -189,7 +189,7 @@ public class object_script : MonoBehaviour
                     // Otherwise system text 0 is shown.
                     if (h.script._world.player_weight < h.script._all_stats.cart_arr[h.script._world.use_cart].weight)
                     {
-                        h.script._world.effect(3);  // 드랍 아이템 표시
+                        h.script._world.effect((int)effects.item_plus);  // 드랍 아이템 표시
                         // Every result slot is hidden first so leftovers from an earlier kill
                         // don't show. drop_num must stay at 5 or less, the slots item_get handles.
                         for (int j = 0; j < h.script._world.itemget_object.Length; j++)
@@ -335,7 +335,7 @@ public class object_script : MonoBehaviour
                             {
                                 if (j.Equals(h.script._inven_stats.inven_arr.Length - 1))   // 빈칸 못찾을 시 구분 문구
                                 {
-                                    h.script._world.effect_systemtext(1);
+                                    h.script._world.effect_systemtext((int)effect_systems.item_full);
                                 }
                             }
                         }
@@ -364,7 +364,7 @@ public class object_script : MonoBehaviour
                         {
                             if (j.Equals(h.script._inven_stats.inven_arr.Length - 1))   // 빈칸 못찾을 시 구분 문구
                             {
-                                h.script._world.effect_systemtext(1);
+                                h.script._world.effect_systemtext((int)effect_systems.item_full);
                             }
                         }
                     }

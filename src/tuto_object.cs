@@ -85,7 +85,7 @@ public class tuto_object : MonoBehaviour
                 // system message shows instead.
                 if (h.script._world.player_weight < h.script._all_stats.cart_arr[h.script._world.use_cart].weight)
                 {
-                    h.script._world.effect(3);
+                    h.script._world.effect((int)effects.item_plus);
                     for (int a = 0; a < h.script._world.itemget_object.Length; a++)
                     {
                         h.script._world.itemget_object[a].SetActive(false);
@@ -243,7 +243,7 @@ public class tuto_object : MonoBehaviour
                                 // nothing.
                                 if (e.Equals(h.script._inven_stats.inven_arr.Length - 1))
                                 {
-                                    h.script._world.effect_systemtext(1);
+                                    h.script._world.effect_systemtext((int)effect_systems.item_full);
                                 }
                             }
                         }
@@ -273,7 +273,7 @@ public class tuto_object : MonoBehaviour
                         {
                             if (e.Equals(h.script._inven_stats.inven_arr.Length - 1))
                             {
-                                h.script._world.effect_systemtext(1);
+                                h.script._world.effect_systemtext((int)effect_systems.item_full);
 
                             }
                         }
