@@ -574,36 +574,33 @@ public static class ROHelper
     }
 
     /// <summary>
-    /// Turns angle p1 toward p2 by at most p3 degrees, taking the shorter way round. For example,
-    /// 350 toward 10 with step 5 returns -5, so the result can fall outside 0 to 360.
+    /// Turns angle from toward to by at most step degrees, taking the shorter way round. For
+    /// example, 350 toward 10 with step 5 returns -5, so the result can fall outside 0 to 360.
     /// </summary>
-    public static float tweenToRotation(float p1, float p2, float p3)
+    public static float tweenToRotation(float from, float to, float step)
     {
-        float a = p1;
-        float b = p2;
-        float c = p3;
-        if (b - a > 180.0f)
+        if (to - from > 180.0f)
         {
-            a += 360;
+            from += 360;
         }
-        else if (b - a < -180.0f)
+        else if (to - from < -180.0f)
         {
-            a -= 360;
+            from -= 360;
         }
 
-        if (Mathf.Abs(a-b) <= c)
+        if (Mathf.Abs(from-to) <= step)
         {
-            return b;
+            return to;
         }
         else
         {
-            if (a < b)
+            if (from < to)
             {
-                return a + c;
+                return from + step;
             }
             else
             {
-                return a - c;
+                return from - step;
             }
         }
     }

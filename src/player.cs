@@ -536,7 +536,7 @@ public class player : MonoBehaviour
         check_move_btn();
     }
 
-    Vector3 poolinput()
+    Vector3 pollinput()
     {
         Vector3 dir = Vector3.zero;
         dir.x = joystick.Horizontal();
@@ -549,7 +549,7 @@ public class player : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        movevector = poolinput();
+        movevector = pollinput();
         move();
 
         anim.SetFloat("movestats", h.script._world.chr_movestats);

@@ -26,13 +26,13 @@ public class text_bind : MonoBehaviour {
 			return;
 		}
 
-		int Text = 0;
+		int number = 0;
 
 		// Whole-number text is passed as an int so numeric format specifiers in format apply; any
 		// other text is passed as the raw string.
-		if (int.TryParse (bind_text.text, out Text)){
+		if (int.TryParse (bind_text.text, out number)){
 
-		self_text.text = string.Format (format, Text);
+		self_text.text = string.Format (format, number);
 
 		}
 
@@ -49,11 +49,11 @@ public class text_bind : MonoBehaviour {
 			return;
 		}
 
-		int Text = 0;
+		int number = 0;
 
-		if (int.TryParse (bind_text.text, out Text)){
+		if (int.TryParse (bind_text.text, out number)){
 
-		self_text.text = string.Format (format, Text);
+		self_text.text = string.Format (format, number);
 
 		}
 

@@ -212,9 +212,9 @@ public class tuto_object : MonoBehaviour
                 {
                     // Range with int bounds excludes the top, so +1 makes the maximum reachable:
                     // max 3 gives 1 to 3.
-                    int item_get = UnityEngine.Random.Range(1, h.script._all_stats.object_arr[object_num].drop_source[b] + 1);
-                    h.script._inven_stats.inven_arr[d].item_num += item_get;
-                    h.script._world.itemget_text[c].text = item_get + "";
+                    int itemget_num = UnityEngine.Random.Range(1, h.script._all_stats.object_arr[object_num].drop_source[b] + 1);
+                    h.script._inven_stats.inven_arr[d].item_num += itemget_num;
+                    h.script._world.itemget_text[c].text = itemget_num + "";
                     break;
                 }
                 else
@@ -227,13 +227,13 @@ public class tuto_object : MonoBehaviour
                         {
                             if (h.script._inven_stats.inven_arr[e].stats.Equals(0))
                             {
-                                int item_get = UnityEngine.Random.Range(1, h.script._all_stats.object_arr[object_num].drop_source[b] + 1);
-                                if (item_get > 0)
+                                int itemget_num = UnityEngine.Random.Range(1, h.script._all_stats.object_arr[object_num].drop_source[b] + 1);
+                                if (itemget_num > 0)
                                 {
                                     h.script._inven_stats.inven_arr[e].stats = 1;
                                     h.script._inven_stats.inven_arr[e].item = h.script._all_stats.object_arr[object_num].drop_source[a];
-                                    h.script._inven_stats.inven_arr[e].item_num += item_get;
-                                    h.script._world.itemget_text[c].text = item_get + "";
+                                    h.script._inven_stats.inven_arr[e].item_num += itemget_num;
+                                    h.script._world.itemget_text[c].text = itemget_num + "";
                                 }
                                 break;
                             }
@@ -259,13 +259,13 @@ public class tuto_object : MonoBehaviour
                     {
                         if (h.script._inven_stats.inven_arr[e].stats.Equals(0))
                         {
-                            int item_get = UnityEngine.Random.Range(1, h.script._all_stats.object_arr[object_num].drop_source[b] + 1);
-                            if (item_get > 0)
+                            int itemget_num = UnityEngine.Random.Range(1, h.script._all_stats.object_arr[object_num].drop_source[b] + 1);
+                            if (itemget_num > 0)
                             {
                                 h.script._inven_stats.inven_arr[e].stats = 1;
                                 h.script._inven_stats.inven_arr[e].item = h.script._all_stats.object_arr[object_num].drop_source[a];
-                                h.script._inven_stats.inven_arr[e].item_num += item_get;
-                                h.script._world.itemget_text[c].text = item_get + "";
+                                h.script._inven_stats.inven_arr[e].item_num += itemget_num;
+                                h.script._world.itemget_text[c].text = itemget_num + "";
                             }
                             break;
                         }
