@@ -58,16 +58,8 @@ public class CELoaderCommonManager : MonoBehaviour {
 
         foreach (var item in tempList)
         {
-            // Entries built from a passed-in object get CleanReuse; Resources-loaded ones get
-            // CleanAll.
-            if (!item.path.Contains("not_res"))
-            {
-                item.CleanAll();
-            }
-            else
-            {
-                item.CleanReuse();
-            }
+            // CleanAll keeps the object of a passed-in ("not_res_") entry and cleans only its copies.
+            item.CleanAll();
             loadedPrefabs.Remove(item);
         }
     }

@@ -15,8 +15,9 @@ public class share_control : MonoBehaviour {
     private static Dictionary<string, string> _redeemOnOffResult;
 	private static Dictionary<string, string> _redeemResult;
 	private static string _redeemCode = string.Empty;
-    private static string TestServer = (System.Environment.GetEnvironmentVariable("SHARE_SERVER_URL") ?? "http://203.0.113.10:8080") + "/studio/app/cross";
-	private static string VerifyServer = (System.Environment.GetEnvironmentVariable("SHARE_SERVER_URL") ?? "http://203.0.113.10:8080") + "/studio/app/verify";
+    private static string Server = System.Environment.GetEnvironmentVariable("SHARE_SERVER_URL") ?? "http://203.0.113.10:8080";
+    private static string TestServer = Server + "/studio/app/cross";
+	private static string VerifyServer = Server + "/studio/app/verify";
 
 	public string redeemCode{
 		set {
